@@ -331,9 +331,9 @@ namespace AwesomeEngine.Gui.Menu
 		}
 		
 		/// <summary>
-		/// The top menu goes through DeactivateMenu; the remaining menus then get OnUnstacked
-		/// without being reactivated. On an empty stack the DeactivateMenu call opens the pause
-		/// menu instead.
+		/// The top menu goes through DeactivateMenu, which shows the one below it again; the remaining
+		/// menus are then hidden and get OnUnstacked. On an empty stack the DeactivateMenu call opens
+		/// the pause menu, which is then hidden and unstacked likewise.
 		/// </summary>
 		public void EraseStack()
 		{
@@ -342,6 +342,7 @@ namespace AwesomeEngine.Gui.Menu
 			
 			foreach (Menu menu in menuStack)
 			{
+				menu.gameObject.SetActive(false);
 				menu.OnUnstacked();
 			}
 			
