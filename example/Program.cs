@@ -221,10 +221,11 @@ namespace AwesomeEngine.Example
 		private static int MovedVertices(GameObject obj)
 		{
 			Vector3[] vertices = obj.GetComponent<MeshFilter>().mesh.vertices;
+			Vector3[] box = Box();
 			int moved = 0;
 			for (int i = 0; i < vertices.Length; i++)
 			{
-				if ((vertices[i] - Box()[i]).sqrMagnitude > 0)
+				if ((vertices[i] - box[i]).sqrMagnitude > 0)
 				{
 					moved++;
 				}
