@@ -88,21 +88,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>
-		/// Degrees about z, then x, then y, as Unity applies them.
-		/// </summary>
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			return Axis(new Vector3(0, 1, 0), y) * Axis(new Vector3(1, 0, 0), x) * Axis(new Vector3(0, 0, 1), z);
-		}
-
-		private static Quaternion Axis(Vector3 axis, float degrees)
-		{
-			float half = degrees * (float)Math.PI / 360f;
-			Vector3 v = axis * (float)Math.Sin(half);
-			return new Quaternion(v.x, v.y, v.z, (float)Math.Cos(half));
-		}
-
 		public static Quaternion Inverse(Quaternion q)
 		{
 			return new Quaternion(-q.x, -q.y, -q.z, q.w);
