@@ -65,8 +65,12 @@ namespace AwesomeEngine.Tests
 		public void MenuThatClearsTheStackHidesTheMenusBelow()
 		{
 			MenuManager menus = Program.LoadCore();
+			List<Menu> activated = new List<Menu>();
+			menus.OnMenuActivated += activated.Add;
+			Menu title = menus.GetMenu<Menu>();
+			title.clearMenuStack = true;
 			Engine.Frame(Step);
-			Menu title = menus.ActiveMenu;
+			Assert.Equal(new Menu[] { title }, activated);
 			PauseMenu pause = menus.ActivateMenu<PauseMenu>();
 			Menu dialog = menus.InstantiateMenu(new GameObject("Dialog").AddComponent<DialogMenu>());
 			dialog.clearMenuStack = true;

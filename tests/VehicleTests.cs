@@ -58,19 +58,19 @@ namespace AwesomeEngine.Tests
 			Listen(damage);
 			other.VehicleDamage.AttackDamageMultiplier = 0.5f;
 			
-			// (10 × 0.1)² × 3², halved by the attacker's multiplier.
+			// (10 × 0.1)² × 3, halved by the attacker's multiplier.
 			Crash(car.gameObject, 10, Body(car));
-			Assert.Equal(95.5f, damage.Health, 3);
+			Assert.Equal(98.5f, damage.Health, 3);
 			Assert.Equal(new string[] { "health", "damaged", "by vehicle", "contact" }, events);
 			
-			// (20 × 0.1)² × 3² = 36 is over MaxDamagePerHit, so it is cut to between 25 and 36.
+			// (40 × 0.1)² × 3 = 48 is over MaxDamagePerHit, so it is cut to 25.
 			other.VehicleDamage.AttackDamageMultiplier = 1;
-			Crash(car.gameObject, 20, Body(car));
-			Assert.InRange(95.5f - damage.Health, 25, 36);
+			Crash(car.gameObject, 40, Body(car));
+			Assert.Equal(73.5f, damage.Health, 3);
 			
 			damage.Health = 5;
 			events.Clear();
-			Crash(car.gameObject, 10, Body(car));
+			Crash(car.gameObject, 20, Body(car));
 			Assert.Equal(0, damage.Health);
 			Assert.Equal(new string[] { "health", "broken", "damaged", "by vehicle", "contact" }, events);
 			

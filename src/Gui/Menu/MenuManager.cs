@@ -240,8 +240,11 @@ namespace AwesomeEngine.Gui.Menu
 		public void ActivatePauseMenu()
 		{
 			// The type is used rather than the PauseMenu field, which holds the prefab and not the
-			// instance.
-			ActivateMenu (PauseMenu.GetType(), true);
+			// instance. With no pause menu assigned there is nothing to open.
+			if (PauseMenu != null)
+			{
+				ActivateMenu (PauseMenu.GetType(), true);
+			}
 		}
 		
 		/// <summary>
@@ -332,13 +335,15 @@ namespace AwesomeEngine.Gui.Menu
 		
 		/// <summary>
 		/// The top menu goes through DeactivateMenu, which shows the one below it again; the remaining
-		/// menus are then hidden and get OnUnstacked. On an empty stack the DeactivateMenu call opens
-		/// the pause menu, which is then hidden and unstacked likewise.
+		/// menus are then hidden and get OnUnstacked. An empty stack is left as it is.
 		/// </summary>
 		public void EraseStack()
 		{
 			// Turn off the active menu.
-			DeactivateMenu();
+			if (menuStack.Count > 0)
+			{
+				DeactivateMenu();
+			}
 			
 			foreach (Menu menu in menuStack)
 			{

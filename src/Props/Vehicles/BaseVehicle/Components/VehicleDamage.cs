@@ -191,10 +191,7 @@ namespace AwesomeEngine.Props.Vehicles.BaseVehicle.Components
 					// max damage per hit.
 					// The applied damage is for logic checking, and the 
 					// damage to apply is the event.
-					appliedDamage = UnityEngine.Random.Range(MaxDamagePerHit, 
-						appliedDamage);
-					// Large hits are cut to a random amount between the cap and the raw damage, so
-					// with a cap of 25 a hit of 60 applies 25 to 60.
+					appliedDamage = MaxDamagePerHit;
 					damageToApply.Damage = appliedDamage;
 				}
 
@@ -279,10 +276,6 @@ namespace AwesomeEngine.Props.Vehicles.BaseVehicle.Components
 				float rawDamage = contactForce.sqrMagnitude;
 				
 				// Calculate damage to be applied.
-				rawDamage *= damageModifier.DamageMultiplier;
-				
-				// The multiplier is applied a second time here, so damage scales with its square;
-				// with multiplier 2, raw 9 becomes 18 and damage 36.
 				float damage = Mathf.Clamp (
 					rawDamage * damageModifier.DamageMultiplier, 0, float.MaxValue);
 				

@@ -19,10 +19,13 @@ namespace AwesomeEngine.Props.Vehicles.BaseVehicle.Parts
 			Joint[] joints = GetComponents<Joint>();
 
 			totalJoints = joints.Length;
-			// A part with no joints divides 0 by 0 below, giving NaN health.
 			jointsLeft = totalJoints;
 			
-			UpdateHealth();
+			// A part with no joints keeps the full health that base.Awake gave it.
+			if (totalJoints > 0)
+			{
+				UpdateHealth();
+			}
 		}
 		
 		private void OnJointBreak(float force)
