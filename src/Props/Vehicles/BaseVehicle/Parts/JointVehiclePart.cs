@@ -59,7 +59,7 @@ namespace AwesomeEngine.Props.Vehicles.BaseVehicle.Parts
 		private void UpdateHealth()
 		{
 			// Example: 1 of 4 joints left with MaxHealth 100 gives health 25.
-			Health = (float)jointsLeft / (float)totalJoints * MaxHealth;
+			Health = (float)jointsLeft / totalJoints * MaxHealth;
 		}
 	}
 }
