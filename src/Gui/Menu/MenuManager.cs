@@ -312,12 +312,11 @@ namespace AwesomeEngine.Gui.Menu
 		}
 		public T GetMenu<T>() where T : Menu
 		{
-			Menu menu = GetMenu (typeof(T));
-			return (menu != null) ? menu as T : null;
+			return GetMenu (typeof(T)) as T;
 		}
 		public bool HasMenu<T>() where T : Menu
 		{
-			return this.GetMenu<T>() != null;
+			return GetMenu<T>() != null;
 		}
 		public bool HasMenu(Menu menuPrefab)
 		{
